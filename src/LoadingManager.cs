@@ -46,6 +46,7 @@ public class LoadingManager : Singleton<LoadingManager>
             nameList.Add(loadingSceneName_);
         }
 
+        loadingSceneName_ = sceneName;
         currentRoutine_ = StartCoroutine(ChangeSceneRoutine(sceneName, nameList.ToArray()));
     }
 

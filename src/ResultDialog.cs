@@ -62,7 +62,7 @@ public class ResultDialog : MonoBehaviour
 		// 衣装ゲット
 		if( data.avatarList != null )
 		{
-			for( int i = 0; i < data.avatarList.Count; ++i )hit += data.avatarList[ i ];
+			for( int i = 0; i < data.avatarList.Length; ++i )hit += data.avatarList[ i ];
 
 			if( hit > 0 )
 			{
@@ -76,7 +76,7 @@ public class ResultDialog : MonoBehaviour
 		// どうぐゲット
 		if( data.itemList != null )
 		{
-			for( int i = 0; i < data.itemList.Count; ++i )hit += data.itemList[ i ];
+			for( int i = 0; i < data.itemList.Length; ++i )hit += data.itemList[ i ];
 
 			if( hit > 0 )
 			{

@@ -1,0 +1,8 @@
+// Stand-in for Unity's SceneManagement.LoadSceneMode (engine; not rebuilt).
+namespace UnityEngine.SceneManagement
+{
+    public enum LoadSceneMode
+    {
+        Additive = 1,
+    }
+}
