@@ -25,8 +25,7 @@ namespace Game.Example
         public static void Build()
         {
             GameObject canvas = Scenes.Common("AssessmentCanvas", out _);
-            // The scene's controller comes last, so the character's skeleton is set up when its Start poses her.
-            var scene = new Fields();
+            var scene = Go<AssessmentScene>("AssessmentScene");
             Set(scene, "canvas_", canvas);
 
             // ---- the stage ----
@@ -57,7 +56,10 @@ namespace Game.Example
             Set(hyouta, "balloon_", balloon);
             Set(hyouta, "balloonBase_", balloonBase);
             Set(hyouta, "balloonFace_", Picture("BalloonFace", balloonBase, "hyouta_face", false).gameObject);
-            Set(hyouta, "hyouta_", Picture("HyoutaBody", hyouta.gameObject, "hyouta", true).gameObject);
+            // The gourd waits off screen at its start until the third Hyouta brings it in.
+            GameObject gourd = Image("HyoutaBody", hyouta.gameObject).gameObject;
+            gourd.transform.localPosition = new Vector3(-3f, 2f, 0f);
+            Set(hyouta, "hyouta_", gourd);
             Set(hyouta, "hyoutaStartPos_", At("HyoutaStartPos", hyouta.gameObject, -3f, 2f));
             Set(hyouta, "hyoutaEndPos_", At("HyoutaEndPos", hyouta.gameObject, -0.6f, 0.8f));
             Set(scene, "hyouta_", hyouta);
@@ -91,8 +93,6 @@ namespace Game.Example
             Set(scene, "actionText_", Text("ActionText", actionBox));
             Set(scene, "debugText_", Tmp("Debug", canvas));
             Set(scene, "blackBase_", Fade("Black", canvas, false, 0f));
-
-            scene.Apply(Go<AssessmentScene>("AssessmentScene"));
         }
 
         /// <summary>

@@ -27,6 +27,10 @@ namespace Game.Example
         public void Execute(string line)
         {
             string[] words = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0)
+            {
+                return;
+            }
             string rest = words.Length > 1 ? line.Substring(line.IndexOf(words[1], words[0].Length, StringComparison.Ordinal)) : "";
             Guard(() =>
             {
@@ -128,34 +132,26 @@ namespace Game.Example
             {
                 return;
             }
-            MethodInfo method = component.GetType()
+            // Overloads are tried fewest-extra-parameters first; the first whose parameters take the words wins.
+            var candidates = component.GetType()
                 .GetMethods(BindingFlags.Public | BindingFlags.Instance)
                 .Where(m => m.Name == methodName)
-                .OrderBy(m => Math.Abs(m.GetParameters().Length - args.Length))
-                .FirstOrDefault(m => m.GetParameters().Count(p => !p.HasDefaultValue) <= args.Length
-                                     && (m.GetParameters().Length >= args.Length
-                                         || (m.GetParameters().Length > 0 && m.GetParameters().Last().ParameterType == typeof(string))));
+                .OrderBy(m => Math.Abs(m.GetParameters().Length - args.Length));
+            MethodInfo method = null;
+            object[] values = null;
+            foreach (MethodInfo candidate in candidates)
+            {
+                values = Arguments(candidate.GetParameters(), args);
+                if (values != null)
+                {
+                    method = candidate;
+                    break;
+                }
+            }
             if (method == null)
             {
-                Print("! no public method " + methodName + " taking " + args.Length + " argument(s) on " + typeName);
+                Print("! no public method " + methodName + " taking " + (args.Length == 0 ? "no arguments" : string.Join(" ", args)) + " on " + typeName);
                 return;
-            }
-            ParameterInfo[] parameters = method.GetParameters();
-            var values = new object[parameters.Length];
-            for (int i = 0; i < parameters.Length; i++)
-            {
-                if (i >= args.Length)
-                {
-                    values[i] = parameters[i].DefaultValue;
-                }
-                else if (i == parameters.Length - 1 && parameters[i].ParameterType == typeof(string))
-                {
-                    values[i] = string.Join(" ", args.Skip(i));
-                }
-                else
-                {
-                    values[i] = Convert(args[i], parameters[i].ParameterType);
-                }
             }
             object result = method.Invoke(component, values);
             if (result is IEnumerator routine && component is MonoBehaviour behaviour)
@@ -314,6 +310,47 @@ namespace Game.Example
             }
             types_[name] = found;
             return found;
+        }
+
+        /// <summary>
+        /// The words converted to the parameters (defaults for missing optional ones, the rest of the
+        /// words joined into a last string parameter), or null when they do not fit.
+        /// </summary>
+        private static object[] Arguments(ParameterInfo[] parameters, string[] args)
+        {
+            bool lastTakesRest = parameters.Length > 0 && parameters[parameters.Length - 1].ParameterType == typeof(string);
+            if (args.Length > parameters.Length && !lastTakesRest)
+            {
+                return null;
+            }
+            var values = new object[parameters.Length];
+            for (int i = 0; i < parameters.Length; i++)
+            {
+                if (i >= args.Length)
+                {
+                    if (!parameters[i].HasDefaultValue)
+                    {
+                        return null;
+                    }
+                    values[i] = parameters[i].DefaultValue;
+                }
+                else if (i == parameters.Length - 1 && lastTakesRest)
+                {
+                    values[i] = string.Join(" ", args.Skip(i));
+                }
+                else
+                {
+                    try
+                    {
+                        values[i] = Convert(args[i], parameters[i].ParameterType);
+                    }
+                    catch (Exception e) when (e is FormatException || e is ArgumentException || e is InvalidCastException || e is OverflowException)
+                    {
+                        return null;
+                    }
+                }
+            }
+            return values;
         }
 
         private static object Convert(string word, Type type)

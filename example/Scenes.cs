@@ -32,13 +32,12 @@ namespace Game.Example
             return Canvas(canvasName);
         }
 
-        /// <summary>The title: a tap anywhere starts.</summary>
+        /// <summary>The title: it goes on by itself.</summary>
         public static void BuildTitle()
         {
             GameObject canvas = Common("TitleCanvas", out _);
             Image("Background", canvas);
             Image("Logo", canvas);
-            Tmp("TapToStart", canvas, "タップしてスタート");
             Go<TitleScene>("TitleScene");
         }
 

@@ -47,6 +47,7 @@ namespace Game.Example
             Set(ballChange, "imageBase_", ballImage);
             Set(ballChange, "imageSpriteList_", Sprites("Ball", "book", "ball", "towel"));
             var landing = Go<BoxCollider2D>("BallCollider", field, false);
+            landing.gameObject.AddComponent<Rigidbody2D>();
             Set(swipe, "ball_", ball.transform);
             Set(swipe, "ballImage_", ballChange);
             Set(swipe, "shadow_", shadow.transform);

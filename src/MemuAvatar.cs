@@ -16,7 +16,7 @@ public class MemuAvatar : MonoBehaviour
 
     private SkeletonAnimation current_;
 
-    private void Start()
+    private void Awake()
     {
         // SetYuzu may have chosen the skeleton already.
         if (current_ == null)
@@ -26,7 +26,7 @@ public class MemuAvatar : MonoBehaviour
     }
 
     /// <summary>
-    /// The skeleton shown; null until Start or SetYuzu.
+    /// The skeleton shown; null until Awake or SetYuzu.
     /// </summary>
     public SkeletonAnimation GetSpine()
     {

@@ -22,8 +22,14 @@ public class TrainingScene : MonoBehaviour
     private Coroutine timerCoroutine_;
     private bool isEnd_ = false;
 
-    void Start()
+    IEnumerator Start()
     {
+        // Objects made before the old scene is unloaded would go into it and be destroyed with it.
+        while (Singleton<LoadingManager>.instance.isLoading)
+        {
+            yield return null;
+        }
+
         tData_ = MasterTable<TrainingTable>.instance.getTrainingData(Singleton<UserDataManager>.instance.sceneDeliveryData.GetTrainingId());
 
         GameObject prefab = (GameObject)Resources.Load(ScenarioController.PREFAB_NAME);

@@ -9,7 +9,7 @@ namespace UnityEngine
 
         internal static void Reset() => touching.Clear();
 
-        // Boxes of active, enabled colliders that began to overlap since the last frame send OnTriggerEnter2D to both objects.
+        // Boxes of active, enabled colliders, one at least on a body, that began to overlap since the last frame send OnTriggerEnter2D to both objects.
         internal static void Simulate()
         {
             var boxes = new List<BoxCollider2D>();
@@ -23,7 +23,9 @@ namespace UnityEngine
             for (int i = 0; i < boxes.Count; i++)
                 for (int j = i + 1; j < boxes.Count; j++)
                 {
-                    if (boxes[i].gameObject_ == boxes[j].gameObject_ || !Overlap(boxes[i], boxes[j])) continue;
+                    Rigidbody2D a = Body(boxes[i]), b = Body(boxes[j]);
+                    // As in Unity: a trigger needs a body, and colliders of one body never meet.
+                    if ((a == null && b == null) || a == b || !Overlap(boxes[i], boxes[j])) continue;
                     var pair = (boxes[i], boxes[j]);
                     now.Add(pair);
                     if (!touching.Contains(pair)) entered.Add(pair);
@@ -35,6 +37,13 @@ namespace UnityEngine
                 Send(a, b);
                 Send(b, a);
             }
+        }
+
+        private static Rigidbody2D Body(BoxCollider2D box)
+        {
+            for (Transform t = box.transform; t != null; t = t.parent)
+                if (t.GetComponent<Rigidbody2D>() is Rigidbody2D body) return body;
+            return null;
         }
 
         private static bool Overlap(BoxCollider2D a, BoxCollider2D b)

@@ -1,11 +1,14 @@
 // Stand-in for Unity's PlayerPrefs (engine; not rebuilt): a JSON file in Host.SaveFolder, written on each change.
 using System.IO;
+using System.Text.Encodings.Web;
+using System.Text.Json;
 using System.Text.Json.Nodes;
 
 namespace UnityEngine
 {
     public static class PlayerPrefs
     {
+        private static readonly JsonSerializerOptions Options = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
         private static JsonObject values;
 
         private static string FilePath => Path.Combine(Host.SaveFolder, "PlayerPrefs.json");
@@ -36,7 +39,7 @@ namespace UnityEngine
         public static void Save()
         {
             Directory.CreateDirectory(Host.SaveFolder);
-            File.WriteAllText(FilePath, Values.ToJsonString());
+            File.WriteAllText(FilePath, Values.ToJsonString(Options));
         }
     }
 }
