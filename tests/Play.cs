@@ -30,13 +30,14 @@ public static class Play
         return save;
     }
 
-    /// <summary>Boots and opens a scene straight away, after the save is set up.</summary>
+    /// <summary>Boots and opens a scene straight away, after the save is set up; prints the screen.</summary>
     public static void Open(string scene, Action<GameData> setup = null)
     {
         Boot.StartPersistent();
         setup?.Invoke(Data);
         Host.LoadScene(scene);
         Host.Run(1f);
+        player_.PrintChanges();
     }
 
     /// <summary>Home for a player past the tutorial, its hints seen.</summary>
