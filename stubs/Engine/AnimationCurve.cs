@@ -8,8 +8,11 @@ namespace UnityEngine
         private float timeEnd_;
         private float valueEnd_;
 
+        // As Unity, the two keys are kept in time order: EaseInOut(1, 1, 0, 0) is the same curve as (0, 0, 1, 1).
         public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
-            => new AnimationCurve { timeStart_ = timeStart, valueStart_ = valueStart, timeEnd_ = timeEnd, valueEnd_ = valueEnd };
+            => timeEnd < timeStart
+                ? EaseInOut(timeEnd, valueEnd, timeStart, valueStart)
+                : new AnimationCurve { timeStart_ = timeStart, valueStart_ = valueStart, timeEnd_ = timeEnd, valueEnd_ = valueEnd };
 
         // Hermite with flat tangents at both keys (smoothstep), clamped outside them.
         public float Evaluate(float time)
