@@ -68,7 +68,8 @@ public class RestTests
         File.WriteAllText(Path.Combine(save, "PlayerPrefs.json"), "{\"deliveries\":" + System.Text.Json.JsonSerializer.Serialize(list) + "}");
         Play.Fresh(save);
         Play.Home();
-        string shown = Play.Do("wait 0.1", "ResultDialog.OnTapNext", "ResultDialog.OnTapNext", "ResultDialog.OnTapNext", "ResultDialog.OnTapNext");
+        Play.Do("wait 0.1", "ResultDialog.OnTapNext", "ResultDialog.OnTapNext", "ResultDialog.OnTapNext", "ResultDialog.OnTapNext");
+        string shown = string.Join("\n", Play.Output);
         string g = "HomeCanvas/ResultDialog/GetBase/";
         var steps = new[] { ("CANDY", "ItemIcons/Icon_6: [candy]", 3), ("COOKIE", "ItemIcons/Icon_7: [cookie]", 2), ("ITEM_2", "ItemIcons/Icon_1: [item_2]", 1), ("MEMU_3", "CostumeImage/Image: [costume_2]", 4) };
         int at = 0;
