@@ -52,7 +52,6 @@ namespace Game.Example
             Set(swipe, "ballImage_", ballChange);
             Set(swipe, "shadow_", shadow.transform);
             Set(swipe, "collider_", landing);
-            Set(swipe, "ballNumText_", Tmp("BallCount", canvas));
             Set(scene, "swipe_", swipe);
 
             // The swipe hint loops over the field.

@@ -1,5 +1,4 @@
 using System.Collections;
-using TMPro;
 using UnityEngine;
 
 /// <summary>
@@ -15,7 +14,6 @@ public class SwipeController : MonoBehaviour
     [SerializeField] private Transform shadow_ = null;
     // 着地点のあたり判定
     [SerializeField] private BoxCollider2D collider_ = null;
-    [SerializeField] private TextMeshProUGUI ballNumText_ = null;
 
     // 投球用の値
     // スワイプ何ピクセルで1飛ぶか
@@ -28,7 +26,6 @@ public class SwipeController : MonoBehaviour
     // あたり判定の大きさ (1/100)
     [SerializeField] public float ColliderSize = 60.0f;
 
-    private readonly string BallNumText = "のこり{0}";
     // 着地してからキャッチを待つ時間
     private readonly float CatchWait = 0.1f;
 
@@ -56,7 +53,6 @@ public class SwipeController : MonoBehaviour
         shadowStart_ = shadow_.position;
         ballImage_.Init(data.id);
         collider_.gameObject.SetActive(false);
-        ballNumText_.text = string.Format(BallNumText, ballNum_);
 
         isReady_ = true;
     }
@@ -111,7 +107,6 @@ public class SwipeController : MonoBehaviour
         isCatch_ = false;
 
         ballNum_--;
-        ballNumText_.text = string.Format(BallNumText, ballNum_);
 
         Vector3 target = ballStart_ + swipe.normalized * (swipe.magnitude / BallWeight);
         Vector3 shadowTarget = shadowStart_ + (target - ballStart_) * ShadowMoveRate;

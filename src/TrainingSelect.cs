@@ -78,10 +78,4 @@ public class TrainingSelect : MonoBehaviour
 
         Singleton<LoadingManager>.instance.ChangeScene(TrainingScene.SCENE_NAME);
     }
-
-    public void OnClose()
-    {
-        Singleton<UserDataManager>.instance.sound.PlaySe(SeEnum.Cancel);
-        gameObject.SetActive(false);
-    }
 }
