@@ -49,7 +49,7 @@ public class TrainingScene : MonoBehaviour
         GameData gData = Singleton<UserDataManager>.instance.gameData;
 
         memu_.SetMemu(tData_);
-        memu_.Init(MasterTable<RankTable>.instance.getRankData(gData.playerExp).rank, tData_);
+        memu_.Init(MasterTable<LevelTable>.instance.getLevelData(gData.exp).level, tData_);
 
         swipe_.Init(tData_, End);
 

@@ -175,7 +175,7 @@ public class TrainingTests
     [Fact]
     public void ALandingOnBothBoxesIsJustAndAMissScoresNothing()
     {
-        Training(2, setup: data => data.playerExp = 20); // rank 2: × 1.1
+        Training(2, setup: data => { data.playerExp = 20; data.exp = 30; }); // level 2: × 1.1
         SkipScenario();
         string caught = Play.Do(OnBothBoxes, "wait 0.6");
         Assert.Contains("JustText/Text: うまくとれた!", caught);
