@@ -13,10 +13,10 @@ namespace Game.Example
     /// </summary>
     public static class AssessmentSceneBuilder
     {
-        /// <summary>Seconds of the round: running out wins.</summary>
-        public const int LimitTime = 20;
+        /// <summary>Seconds of the round: running out wins. Long enough for three reel stops (about 6 s each).</summary>
+        public const int LimitTime = 24;
         /// <summary>Anger that loses the round (it grows one a second, actions lower it).</summary>
-        public const float LimitTimeAngry = 18f;
+        public const float LimitTimeAngry = 22f;
 
         /// <summary>Length of the bosses' animations and of the finish move's effects, in seconds.</summary>
         public const float BossAnimationLength = 1f;

@@ -24,9 +24,14 @@ public class SceneDeliveryData
         isAssessment_ = isAssessment;
     }
 
+    /// <summary>
+    /// Handed over once: a later result (a lost round) does not show the win's band again.
+    /// </summary>
     public bool GetisAssessment()
     {
-        return isAssessment_;
+        bool isAssessment = isAssessment_;
+        isAssessment_ = false;
+        return isAssessment;
     }
 
     public void SetTrainingId(int id)
