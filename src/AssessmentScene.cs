@@ -361,9 +361,12 @@ public class AssessmentScene : MonoBehaviour {
 
 
 
-            // 途中でゲームが終わっていたら終了する
+            // 怒りの時間がリミットを超えたらゲームオーバーに
 
-            if (isEnd) {
+            if (!isEnd && timer_.GetAngryTime() >= timer_.LimitTimeAngry) {
+
+                // A lose from here also stops the countdown through currentCoroutine_.
+                GameEnd(false);
 
                 yield break;
 
@@ -371,12 +374,9 @@ public class AssessmentScene : MonoBehaviour {
 
 
 
-            // 怒りの時間がリミットを超えたらゲームオーバーに
+            // 途中でゲームが終わっていたら終了する
 
-            if (timer_.GetAngryTime() >= timer_.LimitTimeAngry) {
-
-                // A lose from here also stops the countdown through currentCoroutine_.
-                GameEnd(false);
+            if (isEnd) {
 
                 yield break;
 
