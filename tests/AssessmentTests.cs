@@ -54,7 +54,7 @@ public class AssessmentTests
     {
         Play.Fresh();
         OpenRound(data => data.exp = 90);
-        Assert.Contains("BossName: オニ課長  Lv3", string.Join("\n", Play.Output));
+        Assert.Contains("BossName: オニ課長  Lv3", Play.Shown);
         string text = Play.Do("AssessmentScene.OnTap", "wait 2.35");
         Assert.Equal(3, text.Split("♪ SE se_ReelStart").Length - 1);
         Assert.Contains("Timer/Time: 24", text);
@@ -124,7 +124,7 @@ public class AssessmentTests
             Manager.SetAssessmentDeliveryData(result);
             Manager.sceneDeliveryData.SetIsAssessment(true);
         });
-        string text = string.Join("\n", Play.Output);
+        string text = Play.Shown;
         Assert.Contains("GetBase/Title: 衣装ゲット!", text);
         Assert.Contains("「ドレス」を手に入れた!", text);
         text = Play.Do("ResultDialog.OnTapNext");
@@ -264,7 +264,7 @@ public class AssessmentTests
             data.assessment = 1;
             Manager.SetAssessmentDeliveryData(new GameData { exp = 30, act = -3, assessment = -2 });
         });
-        string text = string.Join("\n", Play.Output);
+        string text = Play.Shown;
         Assert.Contains("Exp/Value: +30", text);
         Assert.Contains("Act/Value: -3", text);
         Assert.Contains("Assessment/Value: -2日", text);

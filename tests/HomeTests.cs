@@ -44,7 +44,7 @@ public class HomeTests
     {
         Play.Fresh();
         Play.Home(d => { d.exp = 100; d.playerExp = 25; d.act = 4; d.candy = 2; d.assessment = 3; });
-        string shown = string.Join("\n", Play.Output);
+        string shown = Play.Shown;
         Assert.Contains("Level/Value: 3", shown);
         Assert.Contains("Level/Next: あと80", shown);
         Assert.Contains("Act/Value: 4/12", shown);
@@ -58,7 +58,7 @@ public class HomeTests
 
         Play.Fresh();
         Play.Home(d => { d.act = 2; d.assessment = 0; d.playerExp = 1000; });
-        shown = string.Join("\n", Play.Output);
+        shown = Play.Shown;
         Assert.Contains("RedBalloon/Gap: 2Lv", shown);
         Assert.Contains("Rank/Next: MAX", shown);
         Assert.True(Find("Warning").activeSelf);
@@ -70,14 +70,14 @@ public class HomeTests
     {
         string save = Play.Fresh();
         Play.Open(HomeScene.SCENE_NAME, d => { d.scoreData.loop = 2; d.assessment = 0; d.tutorialList[0] = 1; });
-        string shown = string.Join("\n", Play.Output);
+        string shown = Play.Shown;
         Assert.Contains("じしんをうしなった", shown);
         Assert.Equal(new[] { 1, 0, 1, 1 }, Play.Data.tutorialList);
         Play.Do("pause");
 
         Play.Fresh(save);
         Play.Open(HomeScene.SCENE_NAME, d => d.scoreData.training = 1);
-        shown = string.Join("\n", Play.Output);
+        shown = Play.Shown;
         Assert.Contains("くりかえしとっくんして", shown);
         Assert.DoesNotContain("じしんをうしなった", shown);
         Assert.True(CheckTutorial.Check(TutorialType.Result) == false);
@@ -88,7 +88,7 @@ public class HomeTests
     {
         string save = Play.Fresh();
         Play.Home(d => d.act = 4);
-        Assert.Contains("RecoveryTime: あと2:59", string.Join("\n", Play.Output));
+        Assert.Contains("RecoveryTime: あと2:59", Play.Shown);
         Assert.Contains("RecoveryTime: あと2:58", Play.Do("wait 1"));
         Assert.Contains("Act/Value: 5/10", Play.Do("wait 180"));
         var act = Singleton<UserDataManager>.instance.act;
@@ -167,9 +167,9 @@ public class HomeTests
         Play.Home();
         Assert.Equal(0, Play.Data.candy);
         Store.Billing.MarkPaid("CANDY", 3);
-        Host.LiveObjects.Select(go => go.GetComponent<PurchaseItem>()).First(p => p != null).Check();
+        UnityEngine.Object.FindObjectOfType<PurchaseItem>().Check();
         Assert.Equal(3, Play.Data.candy);
-        Host.LiveObjects.Select(go => go.GetComponent<PurchaseItem>()).First(p => p != null).Check();
+        UnityEngine.Object.FindObjectOfType<PurchaseItem>().Check();
         Assert.Equal(3, Play.Data.candy);
     }
 
@@ -178,7 +178,7 @@ public class HomeTests
     {
         Play.Fresh();
         Play.Home(d => { d.exp = 100; d.candy = 4; d.itemList[5] = 2; d.avatarList[16] = 1; });
-        string shown = string.Join("\n", Play.Output);
+        string shown = Play.Shown;
         Assert.Contains("analytics user_data level=3 rank=1", shown);
         Assert.Contains("candy=4 cookie=0 item_1=0", shown);
         Assert.Contains("item_6=2 avatar_1=1", shown);

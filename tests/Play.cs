@@ -59,6 +59,9 @@ public static class Play
         return string.Join("\n", Output.Skip(from));
     }
 
+    /// <summary>Everything printed since the test began.</summary>
+    public static string Shown => string.Join("\n", Output);
+
     public static GameData Data => Singleton<UserDataManager>.instance.gameData;
 
     public static string Scene => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name;

@@ -69,7 +69,7 @@ public class RestTests
         Play.Fresh(save);
         Play.Home();
         Play.Do("wait 0.1", "ResultDialog.OnTapNext", "ResultDialog.OnTapNext", "ResultDialog.OnTapNext", "ResultDialog.OnTapNext");
-        string shown = string.Join("\n", Play.Output);
+        string shown = Play.Shown;
         string g = "HomeCanvas/ResultDialog/GetBase/";
         var steps = new[] { ("CANDY", "ItemIcons/Icon_6: [candy]", 3), ("COOKIE", "ItemIcons/Icon_7: [cookie]", 2), ("ITEM_2", "ItemIcons/Icon_1: [item_2]", 1), ("MEMU_3", "CostumeImage/Image: [costume_2]", 4) };
         int at = 0;

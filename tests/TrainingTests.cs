@@ -70,7 +70,7 @@ public class TrainingTests
         // The jersey (costume 2) replaces the first line of BOOK and CAT, not of BALL.
         Training(3, setup: data => data.avaterId = 2);
         Play.Do("wait 5");
-        string played = string.Join("\n", Play.Output);
+        string played = Play.Shown;
         Assert.Contains("Line: メムメム「ジャージなら動きやすい！ いくぞー！」", played);
         Assert.Contains("CatAnimation(Clone)/Cat: [Cat_turned]", played);
         Assert.Contains("MemuNew(Clone)/Costume_2: (idle 03_panic)", played);
@@ -80,7 +80,7 @@ public class TrainingTests
 
         Training(2, setup: data => data.avaterId = 2);
         Play.Do("wait 5");
-        played = string.Join("\n", Play.Output);
+        played = Play.Shown;
         Assert.Contains("Line: ユズ「メムメム、起きて！ キャッチボールのとっくんだよ！」", played);
         Assert.Contains("MemuNew(Clone)/Yuzu/ArmImage(Clone)/Item: [Item_ball]", played);
     }
