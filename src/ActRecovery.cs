@@ -75,6 +75,18 @@ public class ActRecovery
     }
 
     /// <summary>
+    /// Called each frame so that no time is stored up while act is full. The points themselves come
+    /// only through GetSec and GetActTime, so that HomeScene's countdown sees their jump and redraws.
+    /// </summary>
+    public void Hold()
+    {
+        if (gameData_.act >= MasterTable<LevelTable>.instance.getLevelData(gameData_.exp).act)
+        {
+            lastTime_ = Now;
+        }
+    }
+
+    /// <summary>
     /// 次の回復までの秒数
     /// </summary>
     public int GetSec()

@@ -73,7 +73,7 @@ public class UserDataManager : Singleton<UserDataManager>
 
     private void Update()
     {
-        act.Recover();
+        act.Hold();
     }
 
     /// <summary>

@@ -103,6 +103,8 @@ public class HomeTests
         Assert.Equal(MaxAct, Play.Data.act);
         Assert.Equal(0, Singleton<UserDataManager>.instance.act.GetActTime());
         Assert.False(Find("RecoveryTime").activeSelf);
+        Play.Do("wait 600", "HomeScene.OnSkip");
+        Assert.Equal(MaxAct * ActRecovery.RECOVERY_SEC, Singleton<UserDataManager>.instance.act.GetActTime());
     }
 
     [Fact]
@@ -153,8 +155,13 @@ public class HomeTests
         Assert.False(Find("CandyButton").activeSelf);
 
         Play.Fresh(save);
-        Play.Home(d => d.act = 3);
+        Play.Home(d => d.act = MaxAct - 1);
+        Assert.True(Find("CandyButton").activeSelf);
+        Play.Do("wait 181");
+        Assert.False(Find("CandyButton").activeSelf);
+        Assert.Contains("no active Candy", Play.Do("Candy.OnTapCandy"));
         Assert.Equal(1, Play.Data.candy);
+        Play.Data.act = 3;
         Play.Data.candy = 0;
         Play.Do("LoadingManager.ChangeScene HomeScene", "wait 2");
         Assert.False(Find("CandyButton").activeSelf);
