@@ -32,5 +32,7 @@ public class Api<T> where T : ResponseData
         // The body is parsed whatever the status code, so response holds whatever JsonUtility
         // reads from it.
         response_ = JsonUtility.FromJson<T>(request.downloadHandler.text);
+
+        request.Dispose();
     }
 }

@@ -774,7 +774,7 @@ public class AssessmentScene : MonoBehaviour {
 
         hyouta_.SetActiveBalloon(false);
 
-        if (HyoutaCount >= 3) {
+        if (HyoutaCount >= 3 && !isEnd) {
 
             GameEnd(true);
 
@@ -1111,7 +1111,7 @@ public class AssessmentScene : MonoBehaviour {
 
                 foreach (var i in items) {
 
-                    // Non-droppable items never win here but still lower num.
+                    // Non-droppable items never win here and leave num as it is.
                     if (1 > Random.Range(0, num) && i.is_droppable > 0) {
 
                         gData_.itemList[i.id]++;
@@ -1120,7 +1120,7 @@ public class AssessmentScene : MonoBehaviour {
 
                         break;
 
-                    } else {
+                    } else if (i.is_droppable > 0) {
 
                         num--;
 

@@ -85,9 +85,12 @@ public class BossSpine : MonoBehaviour
     {
         bossSpine_.gameObject.GetComponent<MeshRenderer>().sortingOrder = LAYER;
 
+        // Every effect's handler is taken off at the first end, so the callback runs once per
+        // finish move.
         foreach (var effect in effectList_)
         {
             effect.gameObject.SetActive(false);
+            effect.AnimationState.Complete -= EndFinishMove;
         }
 
         // 終了コールがあったら呼ぶ

@@ -9,6 +9,8 @@ public class FadeActive : MonoBehaviour
 
     private bool isAnimation_ = false;
 
+    private Coroutine fade_;
+
     private void Awake()
     {
         this.canvasGroup_ = this.gameObject.GetComponent<CanvasGroup>();
@@ -23,14 +25,19 @@ public class FadeActive : MonoBehaviour
         // Fetched again here because this may be called before Awake has run on an inactive
         // object.
         canvasGroup_ = this.gameObject.GetComponent<CanvasGroup>();
+        // A fade still running is stopped, so only the new one writes alpha and the flag.
+        if (fade_ != null)
+        {
+            StopCoroutine(fade_);
+        }
         if (isEnable)
         {
             this.gameObject.SetActive(true);
-            StartCoroutine(FadeEnable());
+            fade_ = StartCoroutine(FadeEnable());
         }
         else
         {
-            StartCoroutine(FadeDisable(isActive));
+            fade_ = StartCoroutine(FadeDisable(isActive));
         }
     }
 
@@ -53,10 +60,6 @@ public class FadeActive : MonoBehaviour
             yield return null;
         }
     }
-    /// <summary>
-    /// Nothing stops an earlier fade, so two fades started back to back both write alpha until each
-    /// finishes.
-    /// </summary>
     IEnumerator FadeDisable(bool isActive)
     {
         isAnimation_ = true;

@@ -43,6 +43,9 @@ public class HyoutaAnimation : MonoBehaviour
 
     private Vector3 startPos_;
 
+    // 振動中か
+    private bool isShake_ = false;
+
 
 
 
@@ -51,8 +54,12 @@ public class HyoutaAnimation : MonoBehaviour
 
         balloonFace_.SetActive(true);
 
-        // The shake is centred on where the balloon is when this is called.
-        startPos_ = balloon_.transform.position;
+        // A shake still running is stopped; the new one keeps its centre, where the balloon was
+        // before the first shake.
+        StopAllCoroutines();
+        if (!isShake_) {
+            startPos_ = balloon_.transform.position;
+        }
 
         StartCoroutine(BallonAnimation());
 
@@ -68,7 +75,10 @@ public class HyoutaAnimation : MonoBehaviour
 
         balloonFace_.SetActive(false);
 
-        startPos_ = balloon_.transform.position;
+        StopAllCoroutines();
+        if (!isShake_) {
+            startPos_ = balloon_.transform.position;
+        }
 
         StartCoroutine(HyoutaMoveAnimation());
 
@@ -118,6 +128,8 @@ public class HyoutaAnimation : MonoBehaviour
 
             if (diff > moveTime) {
 
+                balloonBase_.transform.localScale = endScale;
+
                 break;
 
             }
@@ -137,7 +149,8 @@ public class HyoutaAnimation : MonoBehaviour
 
 
         // Shakes up to 0.05 units on X and Y each frame around startPos_, and only stops when this
-        // object is deactivated.
+        // object is deactivated or another animation starts.
+        isShake_ = true;
         while (true) {
 
             var diff = Time.timeSinceLevelLoad - startTime;

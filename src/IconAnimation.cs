@@ -28,6 +28,8 @@ public class IconAnimation : MonoBehaviour
         {
             StopCoroutine(coroutine);
         }
+        // A hop cut off by the disable never clears the flag itself.
+        isTweening = false;
     }
 
     IEnumerator UpdateMove()

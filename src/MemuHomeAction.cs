@@ -257,7 +257,7 @@ public class MemuHomeAction : MonoBehaviour
 		float startTime = Time.timeSinceLevelLoad;
 		Vector3 startPos = transform.position;
 		// Flips the sprite to face the direction of travel; a negative x scale faces right.
-		transform.localScale = new Vector2(endPos.x - transform.localPosition.x > 0 ? -1 : 1, transform.localScale.y);
+		transform.localScale = new Vector2(endPos.x - transform.position.x > 0 ? -1 : 1, transform.localScale.y);
 		while (true)
 		{
 			var diff = Time.timeSinceLevelLoad - startTime;

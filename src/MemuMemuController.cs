@@ -189,7 +189,7 @@ public class MemuMemuController : MonoBehaviour
                 {
                     // Weighted pick: each entry is tried against a fresh random number below the
                     // weight still left. Weights 3 and 1 give a 3 in 4 chance of the first.
-                    if (data.Weight > Random.Range(0, totalWeight))
+                    if ((int)data.Weight > Random.Range(0, totalWeight))
                     {
                         hitData = data;
                         dataPos = new Vector3(data.PosX, data.PosY, 0);

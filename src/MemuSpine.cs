@@ -44,8 +44,9 @@ public class MemuSpine : MonoBehaviour
         // 終了コールの設定
         Callback = callback;
 
-        // Adds EndMove on every call, and EndMove takes off only one copy each time, so several
-        // handlers can run the same callback.
+        // Takes off an EndMove left from an earlier call first, so only one handler runs the
+        // callback.
+        animation_.AnimationState.Complete -= EndMove;
         animation_.AnimationState.Complete += EndMove;
 
         if (body != MemuBody.none)

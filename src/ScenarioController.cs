@@ -66,8 +66,8 @@ public class ScenarioController : MonoBehaviour
 
     private IEnumerator StartScenario(ScenarioData sData)
     {
-        // Copied into a new list so replacing the first line's text does not change the list the
-        // table returned.
+        // Copied into a new list, and the first line into a new TextData when its text is replaced,
+        // so the table's own lines stay as they are.
         List<TextData> tData = new List<TextData>(MasterTable<TextTable>.instance.getTextDataList(sData.text_key));
         if(sData.text_key == "TRAINING_BOOK_1" || sData.text_key == "TRAINING_CAT_1")
         {
@@ -76,7 +76,9 @@ public class ScenarioController : MonoBehaviour
             // keeps the table text.
             if (clothData.change_pre_training_text != string.Empty)
             {
-                tData[0].text = clothData.change_pre_training_text;
+                TextData first = tData[0];
+                tData[0] = new TextData { text_key = first.text_key, text_no = first.text_no, text = clothData.change_pre_training_text,
+                                          baloon_type = first.baloon_type, se_id = first.se_id, is_fadeout = first.is_fadeout };
             }
         }
 
@@ -193,9 +195,9 @@ public class ScenarioController : MonoBehaviour
                 headerBase_.transform.position = headerPosList_[1].transform.position;
                 footerBase_.transform.position = footerPosList_[1].transform.position;
 
-                // Callback runs before the 0.5 s wait, so a scene change it starts may destroy
-                // this object before the last two steps.
-                callback_.Invoke();
+                // Callback (if any) runs before the 0.5 s wait, so a scene change it starts may
+                // destroy this object before the last two steps.
+                callback_?.Invoke();
                 yield return new WaitForSeconds(0.5f);
                 text_.EndAnimation();
                 Destroy( gameObject );

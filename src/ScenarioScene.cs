@@ -104,6 +104,9 @@ public class ScenarioScene : MonoBehaviour
                 Singleton<UserDataManager>.instance.sound.PlayBgm(BgmEnum.assessment);
                 backImage_.sprite = backImageSprite_[(int)backImage.makai];
                 charactorImage_[(int)charactor.memu].SetActive(true);
+                // Waits a frame after activating so the memu spine is ready before its animation
+                // is set.
+                yield return null;
                 charactorImage_[(int)charactor.memu].GetComponent<MemuSpine>().SetAnimation(MemuFace.panic, MemuBody.idle, null, true);
                 callback = OnHome;
                 // Starting the first assessment resets the assessment progress and saves at once.

@@ -168,13 +168,13 @@ public class UiOutline2D : BaseMeshEffect
             return;
         }
 
-        // Groups come nearest first, and a group with ignoreParentGroups ends the product there.
+        // Groups come nearest first, and a group with ignoreParentGroups is the last one in the product.
         var alpha = 1f;
         for (int i = 0; i < m_CanvasGroup.Length; ++i)
         {
             if (m_CanvasGroup[i].ignoreParentGroups)
             {
-                alpha = m_CanvasGroup[i].alpha;
+                alpha *= m_CanvasGroup[i].alpha;
                 break;
             }
             alpha *= m_CanvasGroup[i].alpha;

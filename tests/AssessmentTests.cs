@@ -66,6 +66,14 @@ public class AssessmentTests
         var reels = Host.LiveObjects.Select(go => go.GetComponent<SlotReelController>()).Where(r => r != null).ToList();
         Assert.Equal((3, 1), (reels.Count, reels.Count(r => r.isStop_)));
         Assert.InRange(Timer.GetAngryTime(), 7.55f - 4f - 0.2f, 7.55f - 4f + 0.2f);
+
+        // A pose asked for twice before it ends calls back once.
+        MemuSpine memu = UnityEngine.Object.FindObjectOfType<MemuSpine>();
+        int ends = 0;
+        memu.SetAnimation(MemuFace.shy, MemuBody.idle, () => ends++);
+        memu.SetAnimation(MemuFace.shy, MemuBody.idle, () => ends++);
+        Host.Run(3f);
+        Assert.Equal(1, ends);
     }
 
     [Fact]
@@ -103,6 +111,17 @@ public class AssessmentTests
         Assert.Contains("TextImage: [TextImage_Lose]", text);
         GameData data = Play.Data;
         Assert.Equal((0, 1, 5, 1, 1), (data.act, data.missAssessment, data.assessment, data.bossId, data.scoreData.assessment));
+
+        // Each finish move calls back once, whatever came before and for both its effects.
+        BossSpine boss = UnityEngine.Object.FindObjectOfType<BossSpine>();
+        int ends = 0;
+        for (int i = 1; i <= 2; i++)
+        {
+            boss.SetAnimation(BossMove.idle);
+            boss.SetAnimation(BossMove.finish_move, () => ends++);
+            Host.Run(3f);
+            Assert.Equal(i, ends);
+        }
 
         text = Play.Do("AssessmentScene.OnTap", "wait 2");
         Assert.Equal(HomeScene.SCENE_NAME, Play.Scene);
@@ -200,7 +219,7 @@ public class AssessmentTests
         {
             bool missed = k > 20;
             Play.Fresh();
-            Host.SetSeed(k * 7919 + 13);
+            Host.SetSeed(k * 7919 * 7919 + 13); // spread over the int range: nearby seeds draw alike
             OpenRound(data => data.missAssessment = missed ? 1 : 0);
             Play.Do("AssessmentScene.OnTap", "wait 2.5");
             for (int i = 0; i < 3; i++)
@@ -252,6 +271,18 @@ public class AssessmentTests
         Host.Run(8f);
         Assert.Equal((1, 0, 2), (Play.Data.scoreData.assessment, Play.Data.missAssessment, Play.Data.bossId));
         Assert.DoesNotContain("finish_move", Play.Do("wait 0.1"));
+
+        // A reel stopped in the two seconds after the third gourd: still one end.
+        Play.Fresh();
+        OpenRound();
+        Play.Do("AssessmentScene.OnTap", "wait 2.5");
+        foreach (var type in new[] { PictureType.Hyouta, PictureType.Hyouta, PictureType.Hyouta, PictureType.Apologize })
+        {
+            Round.ReelStopAction(type);
+            Host.Run(1f);
+        }
+        Host.Run(3f);
+        Assert.Equal((1, 2), (Play.Data.scoreData.assessment, Play.Data.bossId));
     }
 
     [Fact]

@@ -57,6 +57,14 @@ public class RestTests
         Assert.Equal(new[] { 0.4f, 0.25f, 0.15f, 0.06f, 0.03f }, peaks.Select(p => (float)Math.Round(p, 3)));
         Assert.All(hop.Zip(hop.Skip(1)), p => Assert.True(Math.Abs(p.First - p.Second) < 0.1f));
         Assert.Equal(0f, hop.Last());
+
+        // Hidden mid-hop and shown again, it goes on hopping.
+        while (icon.position.y - rest < 0.1f) Host.Step();
+        icon.gameObject.SetActive(false);
+        icon.gameObject.SetActive(true);
+        ys.Clear();
+        for (int i = 0; i < 60; i++) { Host.Step(); ys.Add(icon.position.y); }
+        Assert.InRange(ys.Max() - ys.Min(), 0.3f, 0.5f);
     }
 
     [Fact]

@@ -78,11 +78,22 @@ public class TrainingTests
         Assert.Contains("Field/Ball: [Ball_towel]", played);
         Assert.Null(Find<ScenarioController>()); // slid out and gone
 
+        // Back in the usual suit, the table's own first line comes back.
+        Training(3);
+        Assert.Contains("Line: メムメム「ねこさんと なかよくなるとっくん…そーっと…。」", Play.Do("wait 5"));
+
         Training(2, setup: data => data.avaterId = 2);
         Play.Do("wait 5");
         played = Play.Shown;
         Assert.Contains("Line: ユズ「メムメム、起きて！ キャッチボールのとっくんだよ！」", played);
         Assert.Contains("MemuNew(Clone)/Yuzu/ArmImage(Clone)/Item: [Item_ball]", played);
+
+        // Given only its key, a scenario still slides out and goes at its end.
+        Play.Fresh();
+        Play.Home();
+        UnityEngine.Object.Instantiate((GameObject)Resources.Load(ScenarioController.PREFAB_NAME)).GetComponent<ScenarioController>().Init("TRAINING_BALL_1");
+        for (int i = 0; i < 50 && Find<ScenarioController>() != null; i++) Play.Do("tap", "wait 0.2");
+        Assert.Null(Find<ScenarioController>());
     }
 
     [Fact]

@@ -23,5 +23,10 @@ namespace UnityEngine
         {
             if (routine != null) Coroutines.Stop(routine);
         }
+
+        public void StopAllCoroutines()
+        {
+            Coroutines.StopAll(this);
+        }
     }
 }

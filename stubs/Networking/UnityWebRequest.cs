@@ -5,7 +5,7 @@ using System.Net.Http;
 
 namespace UnityEngine.Networking
 {
-    public class UnityWebRequest
+    public class UnityWebRequest : System.IDisposable
     {
         private static readonly HttpClient client_ = new HttpClient();
         private readonly Dictionary<string, string> headers_ = new Dictionary<string, string>();
@@ -72,6 +72,13 @@ namespace UnityEngine.Networking
                 responseCode = 0;
             }
             return new AsyncOperation();
+        }
+
+        // Releases the request with its handlers, as Unity's does; nothing native is held here.
+        public void Dispose()
+        {
+            uploadHandler = null;
+            downloadHandler = null;
         }
     }
 }
